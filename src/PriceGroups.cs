@@ -1,0 +1,7 @@
+namespace DbCashManager
+{
+    public partial class PriceGroups
+    {
+        public long ID { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DbCashManager
+{
+    public partial class PriceTable
+    {
+        public long ID { get; set; }
+        public long ItemID { get; set; }
+        public long PriceGroupID { get; set; }
+        public double Price { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DbCashManager
+{
+    public partial class SellPromoTrigger
+    {
+        public long ID { get; set; }
+        public long ItemID { get; set; }
+    }
+}

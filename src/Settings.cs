@@ -1,0 +1,7 @@
+namespace DbCashManager
+{
+    public partial class Settings
+    {
+        public long ID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DbCashManager
+{
+    public partial class TicketsType
+    {
+        public long ID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DbCashManager
+{
+    public partial class Users
+    {
+        public long ID { get; set; }
+    }
+}
