@@ -55,26 +55,20 @@ namespace SqlServerStub
             var text = Rewrite(sql);
             var results = new List<Result>();
             if (string.IsNullOrWhiteSpace(text.Replace(";", "")))
-            {
                 return results;
-            }
             lock (connection)
             {
                 using (var command = connection.CreateCommand())
                 {
                     command.CommandText = text;
                     foreach (var parameter in parameters ?? Enumerable.Empty<KeyValuePair<string, object>>())
-                    {
                         command.Parameters.AddWithValue(parameter.Key, parameter.Value ?? DBNull.Value);
-                    }
                     using (var reader = command.ExecuteReader())
                     {
                         do
                         {
                             if (reader.FieldCount > 0)
-                            {
                                 results.Add(Read(reader, CastTypes(text)));
-                            }
                         }
                         while (reader.NextResult());
                         if (reader.RecordsAffected >= 0)
@@ -102,13 +96,9 @@ namespace SqlServerStub
             result.Types = result.Names.Select((name, i) =>
             {
                 if (declared[i] == "integer" || TypeNames.Contains(declared[i]))
-                {
                     return declared[i] == "integer" ? "bigint" : declared[i];
-                }
                 if (casts.TryGetValue(name, out var cast))
-                {
                     return TypeNames.Contains(cast) ? cast : cast == "real" ? "float" : "nvarchar";
-                }
                 var value = result.Rows.Select(r => r[i]).FirstOrDefault(v => v != null);
                 return value is double ? "float" : value is string ? "nvarchar" : value is byte[] ? "varbinary" : "int";
             }).ToArray();
@@ -122,15 +112,11 @@ namespace SqlServerStub
             {
                 var end = cast.Index + cast.Length;
                 for (var depth = 1; end < sql.Length && depth > 0; end++)
-                {
                     depth += sql[end] == '(' ? 1 : sql[end] == ')' ? -1 : 0;
-                }
                 var type = Regex.Match(sql.Substring(cast.Index, end - cast.Index), @"\bAS\s+(\w+)", RegexOptions.IgnoreCase | RegexOptions.RightToLeft);
                 var alias = Regex.Match(sql.Substring(end), @"^\s+AS\s+\[?(\w+)", RegexOptions.IgnoreCase);
                 if (alias.Success)
-                {
                     types[alias.Groups[1].Value] = type.Groups[1].Value.ToLowerInvariant();
-                }
             }
             return types;
         }
@@ -160,9 +146,7 @@ namespace SqlServerStub
             {
                 var end = top.Index + top.Length;
                 for (var depth = 0; end < sql.Length && !(depth == 0 && (sql[end] == ')' || sql[end] == ';')); end++)
-                {
                     depth += sql[end] == '(' ? 1 : sql[end] == ')' ? -1 : 0;
-                }
                 sql = sql.Substring(0, top.Index) + sql.Substring(top.Index + top.Length, end - top.Index - top.Length) + " LIMIT " + top.Groups[1].Value + sql.Substring(end);
             }
             return sql;

@@ -91,13 +91,9 @@ namespace SqlServerStub
                             sessions[id] = new Session { Id = id };
                         }
                         if (!sessions.TryGetValue(id, out session))
-                        {
                             continue;
-                        }
                         if (flags == 0x04)
-                        {
                             sessions.Remove(id);
-                        }
                     }
                     lock (session)
                     {
@@ -137,19 +133,13 @@ namespace SqlServerStub
                 session.Buffer.RemoveRange(0, length);
                 session.Message.Write(packet, 8, length - 8);
                 if ((packet[1] & 0x01) == 0)
-                {
                     continue;
-                }
                 var message = session.Message.ToArray();
                 session.Message = new MemoryStream();
                 if (session.Id < 0)
-                {
                     Handle(session, packet[0], message);
-                }
                 else
-                {
                     session.Work = session.Work.ContinueWith(_ => Handle(session, packet[0], message));
-                }
             }
         }
 
@@ -158,28 +148,18 @@ namespace SqlServerStub
             var reply = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
             var reader = new BinaryReader(new MemoryStream(message), Encoding.Unicode);
             if (type == 18)
-            {
                 PreLogin(reply, message);
-            }
             else if (type == 16)
-            {
                 Login(reply, message);
-            }
             else if (type == 6)
-            {
                 Done(reply, 0xFD, 0x0020, 0, 0);
-            }
             else
             {
                 reader.BaseStream.Position = reader.ReadUInt32();
                 if (type == 14)
-                {
                     Transaction(reply, reader.ReadUInt16());
-                }
                 else
-                {
                     Request(reply, reader, type == 3);
-                }
             }
             Send(session, ((MemoryStream)reply.BaseStream).ToArray());
         }
@@ -189,9 +169,7 @@ namespace SqlServerStub
             for (var i = 0; message[i] != 0xFF; i += 5)
             {
                 if (message[i] == 4)
-                {
                     mars = message[(message[i + 1] << 8) | message[i + 2]];
-                }
             }
             // VERSION 11.0.2100, ENCRYPTION not supported, INSTOPT matched, MARS as asked.
             reply.Write(new byte[] { 0, 0, 21, 0, 6, 1, 0, 27, 0, 1, 2, 0, 28, 0, 1, 4, 0, 29, 0, 1, 0xFF, 11, 0, 0x08, 0x34, 0, 0, 2, 0, mars });
@@ -245,9 +223,7 @@ namespace SqlServerStub
             {
                 List<SqliteDatabase.Result> results;
                 if (!rpc)
-                {
                     results = database.Execute(Encoding.Unicode.GetString(reader.ReadBytes((int)(reader.BaseStream.Length - reader.BaseStream.Position))), null);
-                }
                 else
                 {
                     var nameLength = reader.ReadUInt16();
@@ -267,9 +243,7 @@ namespace SqlServerStub
                 foreach (var result in results)
                 {
                     if (result.Names != null)
-                    {
                         Rows(reply, result);
-                    }
                     Done(reply, doneToken, 0x0011, (ushort)(result.Names != null ? 0xC1 : 0xC3), result.Count);
                 }
                 Done(reply, (byte)(rpc ? 0xFE : 0xFD), 0, 0, 0);
@@ -288,13 +262,9 @@ namespace SqlServerStub
                 reader.ReadByte();
                 var bytes = reader.ReadBytes(reader.ReadByte());
                 if (bytes.Length == 0)
-                {
                     return null;
-                }
                 if (type == 0x6D)
-                {
                     return bytes.Length == 4 ? BitConverter.ToSingle(bytes) : BitConverter.ToDouble(bytes);
-                }
                 return bytes.Length == 1 ? bytes[0] : bytes.Length == 2 ? BitConverter.ToInt16(bytes) : bytes.Length == 4 ? BitConverter.ToInt32(bytes) : BitConverter.ToInt64(bytes);
             }
             if (type != 0xE7 && type != 0xA5)
@@ -303,29 +273,21 @@ namespace SqlServerStub
             }
             var max = reader.ReadUInt16();
             if (type == 0xE7)
-            {
                 reader.ReadBytes(5);
-            }
             var data = new MemoryStream();
             if (max != 0xFFFF)
             {
                 var length = reader.ReadUInt16();
                 if (length == 0xFFFF)
-                {
                     return null;
-                }
                 data.Write(reader.ReadBytes(length));
             }
             else if (reader.ReadUInt64() == ulong.MaxValue)
-            {
                 return null;
-            }
             else
             {
                 for (uint chunk; (chunk = reader.ReadUInt32()) != 0;)
-                {
                     data.Write(reader.ReadBytes((int)chunk));
-                }
             }
             return type == 0xE7 ? Encoding.Unicode.GetString(data.ToArray()) : data.ToArray();
         }
@@ -366,14 +328,10 @@ namespace SqlServerStub
                             reply.Write(bytes);
                         }
                         if (bytes != null)
-                        {
                             reply.Write(0);
-                        }
                     }
                     else if (value == null)
-                    {
                         reply.Write((byte)0);
-                    }
                     else if (type == "bigint" || type == "int")
                     {
                         var number = Convert.ToInt64(value);
@@ -469,9 +427,7 @@ namespace SqlServerStub
                 lock (session)
                 {
                     while (session.SendSeq + 1 > session.PeerWindow && !session.Closed)
-                    {
                         Monitor.Wait(session);
-                    }
                     session.SendSeq++;
                 }
                 WriteSmp(session, 0x08, packet);
