@@ -45,7 +45,7 @@ namespace SqlServerStub
 
         public List<Result> Execute(string sql, IEnumerable<KeyValuePair<string, object>> parameters)
         {
-            var procedure = Regex.Match(sql, @"^\s*CREATE\s+PROC(?:EDURE)?\s+(\S+)(.*?)\bAS\b(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            var procedure = Regex.Match(sql, @"^(?:\s*--[^\n]*\n)*\s*CREATE\s+PROC(?:EDURE)?\s+(\S+)(.*?)\bAS\b(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (procedure.Success)
             {
                 var names = string.Join(",", Regex.Matches(procedure.Groups[2].Value, @"@\w+").Select(m => m.Value));
@@ -141,6 +141,7 @@ namespace SqlServerStub
             sql = Regex.Replace(sql, @"\bbigint\s+not\s+null\s+identity\b", "integer not null primary key", Options);
             sql = Regex.Replace(sql, @",\s*primary\s+key\s*\([^)]*\)", "", Options);
             sql = Regex.Replace(sql, @"^\s*alter\s+table\s.*\bforeign\s+key\b.*$", "", Options);
+            sql = Regex.Replace(sql, @"\bALTER\s+INDEX\s+ALL\s+ON\s+(\S+)\s+REBUILD\b", "REINDEX $1", Options);
             sql = Regex.Replace(sql, @"^(SELECT|INSERT|UPDATE|DELETE)\b", ";$1", Options);
             for (var top = Regex.Match(sql, @"\bTOP\s*\(([^)]*)\)", Options); top.Success; top = Regex.Match(sql, @"\bTOP\s*\(([^)]*)\)", Options))
             {
