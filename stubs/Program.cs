@@ -9,11 +9,9 @@ namespace SqlServerStub
     {
         private static void Main(string[] args)
         {
-            using (var server = new TdsServer(int.Parse(args[0]), args[1]))
-            {
-                Console.WriteLine($"SQL Server stand-in on 127.0.0.1:{server.Port}, data in {args[1]}");
-                Thread.Sleep(Timeout.Infinite);
-            }
+            var server = new TdsServer(int.Parse(args[0]), args[1]);
+            Console.WriteLine($"SQL Server stand-in on 127.0.0.1:{server.Port}, data in {args[1]}");
+            Thread.Sleep(Timeout.Infinite);
         }
     }
 }

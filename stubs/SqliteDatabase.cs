@@ -71,7 +71,7 @@ namespace SqlServerStub
                                 results.Add(Read(reader, CastTypes(text)));
                         }
                         while (reader.NextResult());
-                        if (reader.RecordsAffected >= 0)
+                        if (reader.RecordsAffected >= 0 && Regex.IsMatch(text, @"\b(INSERT|UPDATE|DELETE)\b", RegexOptions.IgnoreCase))
                         {
                             results.Add(new Result { Count = reader.RecordsAffected });
                         }

@@ -12,7 +12,7 @@ namespace SqlServerStub
     using System.Threading;
     using System.Threading.Tasks;
 
-    public sealed class TdsServer : IDisposable
+    public sealed class TdsServer
     {
         private readonly TcpListener listener;
 
@@ -32,11 +32,6 @@ namespace SqlServerStub
         }
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
-
-        public void Dispose()
-        {
-            listener.Stop();
-        }
     }
 
     internal sealed class TdsConnection
@@ -87,9 +82,7 @@ namespace SqlServerStub
                     lock (sessions)
                     {
                         if (flags == 0x01)
-                        {
                             sessions[id] = new Session { Id = id };
-                        }
                         if (!sessions.TryGetValue(id, out session))
                             continue;
                         if (flags == 0x04)
@@ -268,9 +261,7 @@ namespace SqlServerStub
                 return bytes.Length == 1 ? bytes[0] : bytes.Length == 2 ? BitConverter.ToInt16(bytes) : bytes.Length == 4 ? BitConverter.ToInt32(bytes) : BitConverter.ToInt64(bytes);
             }
             if (type != 0xE7 && type != 0xA5)
-            {
                 throw new NotSupportedException($"Parameter type 0x{type:X2} is not supported by the stand-in.");
-            }
             var max = reader.ReadUInt16();
             if (type == 0xE7)
                 reader.ReadBytes(5);
