@@ -63,18 +63,17 @@ namespace SqlServerStub
                     command.CommandText = text;
                     foreach (var parameter in parameters ?? Enumerable.Empty<KeyValuePair<string, object>>())
                         command.Parameters.AddWithValue(parameter.Key, parameter.Value ?? DBNull.Value);
+                    var casts = CastTypes(text);
                     using (var reader = command.ExecuteReader())
                     {
                         do
                         {
                             if (reader.FieldCount > 0)
-                                results.Add(Read(reader, CastTypes(text)));
+                                results.Add(Read(reader, casts));
                         }
                         while (reader.NextResult());
                         if (reader.RecordsAffected >= 0 && Regex.IsMatch(text, @"\b(INSERT|UPDATE|DELETE)\b", RegexOptions.IgnoreCase))
-                        {
                             results.Add(new Result { Count = reader.RecordsAffected });
-                        }
                     }
                 }
             }
